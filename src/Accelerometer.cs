@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Accelerometer : MonoBehaviour {
+    public Text Status_Text;
+
+    void Start () {
+        Input.compass.enabled = true;
+        Input.location.Start();
+    }
+    
+    void Update () {
+        // Angle of gravity in the Y-Z plane, in radians; adding 90 degrees below makes a flat
+        // phone read about 90 on X.
+        float accelerometerAngle = Mathf.Atan2(Input.acceleration.z, Input.acceleration.y);
+        float hypotenuse = Mathf.Sqrt(Mathf.Pow(Input.acceleration.y, 2) + Mathf.Pow(Input.acceleration.z, 2));
+        float phoneVerticalAngle = Mathf.Atan2(Input.acceleration.x,hypotenuse);
+        // 57.2957795 converts radians to degrees (180 / pi).
+        float xRotation = accelerometerAngle * 57.2957795f + 90;
+        float zRotation = -phoneVerticalAngle * 57.2957795f;
+        // Subtracting the true heading folds the compass into the Z angle so the object turns with
+        // the player.
+        transform.eulerAngles = new Vector3 (xRotation, 0, zRotation-Input.compass.trueHeading);
+        // Логирование
+        if (Status_Text!=null)
+        {
+    	    Status_Text.text=Input.compass.trueHeading.ToString();
+        }
+    }
+}
