@@ -32,6 +32,10 @@ public class SelectDetectorController : MonoBehaviour {
     
     public void selectDetectorCircle()
     {
-        
+        // The next detector in the list takes over; after the last comes the first.
+        int next=(System.Array.IndexOf(DetectorsList,tempDetector)+1)%DetectorsList.Length;
+        tempDetector.SetActive(false);
+        DetectorsList[next].SetActive(true);
+        Start();
     }
 }

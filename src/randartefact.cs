@@ -1,0 +1,34 @@
+using UnityEngine;
+
+// Показ случайного артефакта после поимки НЛО
+public class randartefact : MonoBehaviour {
+    public GameObject[] artefacts; // панели артефактов
+    static randartefact viewer; // последний показавший артефакт
+
+    void Update () {
+        // A tap while an artefact is shown hides it, so the device answers again.
+        if (viewElementsGUI()>0 && Input.GetMouseButtonDown(0))
+        {
+            foreach(GameObject item in artefacts) item.SetActive(false);
+        }
+    }
+
+    public void viewArtifact()
+    {
+        viewer=this;
+        artefacts[Random.Range(0,artefacts.Length)].SetActive(true);
+    }
+
+    /// <summary>
+    /// How many artefact panels are shown now; the device ignores taps while it is above 0.
+    /// </summary>
+    public static int viewElementsGUI()
+    {
+        int count=0;
+        if (viewer)
+        {
+            foreach(GameObject item in viewer.artefacts) if (item.activeSelf) count++;
+        }
+        return count;
+    }
+}
