@@ -1,5 +1,4 @@
-// The start: builds the scene, sets the phone's input and plays one short session through the
-// stand-in's input alone, printing what changed after each step.
+// The start: plays one short session in the scene through the phone's input, printing each step.
 using System.Linq;
 using UnityEngine;
 
@@ -45,24 +44,15 @@ static class Program
     static void Report(string step)
     {
         var ufos = scene.plato.transform.Cast<Transform>().Where(ufo => ufo.gameObject.activeSelf).Select(ufo => ufo.position);
-        System.Console.WriteLine($"t={Time.time:F2}s {step}\n" +
-            $"  lamps: power {Lamp(scene.indikator)}, regim {Lamp(scene.indicatorRegim)}, Am {Lamp(scene.indicatorAm)}, x {Lamp(scene.indicatorX)}; " +
-            $"screen {ScreenAngle():F0} deg, Veres at {scene.ecranVeres.transform.localPosition.y:F2}; " +
-            $"pulse radius {scene.impulse.GetComponent<SphereCollider>().radius:F1}\n" +
-            $"  detector {(scene.detector.activeSelf ? "shown" : "hidden")}, arrow yaw {scene.detector.transform.localEulerAngles.y:F0}, " +
-            $"marker {(scene.detector.transform.GetChild(0).gameObject.activeSelf ? "on" : "off")}; " +
-            $"field {(scene.plato.activeSelf ? "shown" : "hidden")} with UFOs at [{string.Join(" ", ufos)}]; " +
-            $"artefacts shown {randartefact.viewElementsGUI()}; vibrations {Handheld.vibrations}\n" +
-            $"  compass text \"{scene.statusText.text}\", GPS text \"{scene.coordinat.text}\", GPS connected {TestLocationService.connection()}, " +
-            $"map at {scene.map.transform.GetChild(0).localPosition}");
+        Vector3 screen = scene.ecran.transform.localRotation * Vector3.forward;
+        System.Console.WriteLine($"t={Time.time:F2}s {step}\n  lamps power/regim/Am/x: {Lamp(scene.indikator)}{Lamp(scene.indicatorRegim)}" +
+            $"{Lamp(scene.indicatorAm)}{Lamp(scene.indicatorX)}; screen {Mathf.Atan2(-screen.y, screen.z) * Mathf.Rad2Deg:F0} deg; " +
+            $"pulse {scene.impulse.GetComponent<SphereCollider>().radius:F1}; detector {scene.detector.activeSelf}, " +
+            $"arrow {scene.detector.transform.localEulerAngles.y:F0} deg, marker {scene.detector.transform.GetChild(0).gameObject.activeSelf}\n" +
+            $"  field {scene.plato.activeSelf}, UFOs [{string.Join(" ", ufos)}]; artefacts {randartefact.viewElementsGUI()}; " +
+            $"vibrations {Handheld.vibrations}; compass \"{scene.statusText.text}\"; GPS \"{scene.coordinat.text}\" " +
+            $"{TestLocationService.connection()}, map {scene.map.transform.GetChild(0).localPosition}");
     }
 
-    // The screen's swing about X, signed.
-    static float ScreenAngle()
-    {
-        Vector3 facing = scene.ecran.transform.localRotation * Vector3.forward;
-        return Mathf.Atan2(-facing.y, facing.z) * Mathf.Rad2Deg;
-    }
-
-    static string Lamp(GameObject lamp) => Scene.Lit(lamp) ? "lit" : "dark";
+    static string Lamp(GameObject lamp) => Scene.Lit(lamp) ? "+" : "-";
 }

@@ -1,13 +1,13 @@
-// The game's scene, built in code as its Unity scene would hold it, with every script of src/ on
-// an object and its public fields set; Unity's scene files are not written here.
+// The game's scene, built in code as its Unity scene would hold it: every script of src/ on an
+// object, with its public fields set.
 using UnityEngine;
 using UnityEngine.UI;
 
 public class Scene
 {
-    public readonly GameObject camera, background, centerWorld, plato, prefNLO, blink, medved, svarog, impulse,
+    public readonly GameObject camera, background, centerWorld, plato, blink, svarog, impulse,
         ecran, ecranVeres, lightBlink, elementBlink, indikator, lightIndikator, indicatorX, indicatorRegim,
-        indicatorAm, switchOnOff, switchAlpha, switchBeta, detector, artefact, lcdPlane, sonarRing,
+        indicatorAm, switchOnOff, switchAlpha, switchBeta, detector, sonarRing,
         accelerometer, magnetometer, map;
     public readonly GameObject[] effects, panels;
     public readonly Text statusText, coordinat;
@@ -35,7 +35,7 @@ public class Scene
         var selectDetector = centerWorld.AddComponent<SelectDetectorController>();
         plato = Make("plato", centerWorld);
         plato.SetActive(false);
-        prefNLO = Make("NLO");
+        var prefNLO = Make("NLO");
         prefNLO.tag = "NLO";
         Trigger(prefNLO, 0.1f);
         prefNLO.AddComponent<NLOTrigger>().activepoint = Make("ActivePoint", prefNLO);
@@ -46,7 +46,7 @@ public class Scene
 
         // The Blink device at the origin, its pulse emitter at its centre.
         blink = Make("Blink");
-        medved = Make("Medved");
+        var medved = Make("Medved");
         medved.SetActive(false);
         svarog = Make("Svarog");
         svarog.SetActive(false);
@@ -81,14 +81,13 @@ public class Scene
         var contactPoint = ecranVeres.AddComponent<VeresLCDContactPoint>();
         contactPoint.NLODetector = detector;
         contactPoint.Plato = plato;
-        lcdPlane = Make("LCDPlane", blink);
-        Trigger(lcdPlane, 1);
+        Trigger(Make("LCDPlane", blink), 1);
         cameraController.mycamera = camera;
         cameraController.movecamera = cameraPoint;
         cameraController.target = blink;
 
         // The artefact panels, shown after a catch.
-        artefact = Make("Artefact");
+        var artefact = Make("Artefact");
         device.artefact = artefact;
         panels = new[] { Make("Artefact1", artefact), Make("Artefact2", artefact), Make("Artefact3", artefact) };
         foreach (var panel in panels) panel.SetActive(false);

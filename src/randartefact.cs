@@ -19,9 +19,7 @@ public class randartefact : MonoBehaviour {
         artefacts[Random.Range(0,artefacts.Length)].SetActive(true);
     }
 
-    /// <summary>
-    /// How many artefact panels are shown now; the device ignores taps while it is above 0.
-    /// </summary>
+    // Shown panels; the device ignores taps while there are any.
     public static int viewElementsGUI()
     {
         int count=0;

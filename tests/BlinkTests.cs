@@ -67,11 +67,8 @@ public class BlinkTests
     [Fact]
     public void PulseGrowsRestartsAndFlashesOnUfos()
     {
-        var nloController = scene.centerWorld.GetComponent<NLOController>();
-        Host.Frame();
-        nloController.maxNLO = 0;
-        Object.Destroy(scene.plato.transform.GetChild(0).gameObject);
         Host.RunSeconds(3.1f);
+        scene.plato.transform.GetChild(0).position = new Vector3(0, 0, 20);
         Scene.Tap(scene.switchOnOff);
         float start = radius, largest = 0;
         Host.Frame();
@@ -79,8 +76,7 @@ public class BlinkTests
         for (int frame = 0; frame < 130; frame++, Host.Frame()) largest = System.Math.Max(largest, radius);
         Check.Near(12, largest, 0.1f);
 
-        nloController.maxNLO = 1;
-        Host.Frame();
+        // The far UFO has left; the next one appears 5 s later.
         var ufo = scene.plato.transform.GetChild(0);
         ufo.position = new Vector3(0.8f, 0, 0);
         Host.RunSeconds(5);
@@ -103,9 +99,9 @@ public class BlinkTests
 
         Scene.Tap(scene.switchOnOff);
         start = radius;
-        ufo.position = new Vector3(0.8f, 0, 0);
-        Host.RunSeconds(2);
-        Assert.False(scene.lightBlink.GetComponent<Light>().enabled);
+        ufo.position = new Vector3(0.2f, 0, 0);
+        Host.RunSeconds(1);
+        Assert.True(ufo);
         Assert.Equal(start, radius);
     }
 

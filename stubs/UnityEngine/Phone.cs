@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (see README) and the phone: input, sensors, GPS, vibration,
-// camera, raycasts, colliders, lights, renderers, sound and particles.
+// Stand-in for the Unity engine (see README) and the phone: input, sensors, camera, physics, output.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,8 +8,8 @@ namespace UnityEngine;
 public static class Input
 {
     public static Vector3 acceleration, mousePosition;
-    public static Compass compass = new Compass();
-    public static LocationService location = new LocationService();
+    public static Compass compass = new();
+    public static LocationService location = new();
     public static bool held;
     internal static bool wasHeld;
 
@@ -121,12 +120,12 @@ public class Light : Behaviour { }
 
 public class Renderer : Component
 {
-    public Material material = new Material();
+    public Material material = new();
 }
 
 public class Material
 {
-    readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+    readonly Dictionary<string, float> floats = new();
     public Texture mainTexture;
     public void SetFloat(string name, float value) => floats[name] = value;
     public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0;
