@@ -208,7 +208,7 @@ public static class Host
             }
         Triggers();
         foreach (var script in Scripts())
-            if (script.enabled && script.gameObject.activeInHierarchy) script.Send("Update");
+            if (script.started && script.enabled && script.gameObject.activeInHierarchy) script.Send("Update");
         foreach (var routine in waiting)
             if (routines.Contains(routine) && Time.time >= routine.wake) Step(routine);
         foreach (var gameObject in destroys.ToList())
