@@ -1,9 +1,9 @@
 using UnityEngine;
 
-// Показ случайного артефакта после поимки НЛО
+// Shows a random artefact panel after a UFO is caught.
 public class randartefact : MonoBehaviour {
-    public GameObject[] artefacts; // панели артефактов
-    static randartefact viewer; // последний показавший артефакт
+    public GameObject[] artefacts; // the artefact panels
+    static randartefact viewer; // the last one that showed an artefact
 
     void Update () {
         // A tap while an artefact is shown hides it, so the device answers again.
