@@ -53,13 +53,13 @@ public static class Handheld
 // An orthographic camera over a screen of pixelWidth x pixelHeight.
 public class Camera : Behaviour
 {
-    public float orthographicSize = 5;
-    public int pixelWidth = 800, pixelHeight = 600;
+    const float orthographicSize = 5;
+    const int pixelWidth = 800, pixelHeight = 600;
 
     public static Camera main => Host.objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera")
         .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
-    float unit => 2 * orthographicSize / pixelHeight;
+    const float unit = 2 * orthographicSize / pixelHeight;
 
     public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position + transform.rotation *
         new Vector3((position.x - pixelWidth / 2f) * unit, (position.y - pixelHeight / 2f) * unit, 0), transform.rotation * Vector3.forward);
