@@ -16,7 +16,7 @@ public class SelectDetectorController : MonoBehaviour {
         
 
         // Sets how many objects NLOController keeps alive; other names keep its default.
-        switch(tempDetector.name)
+        switch(tempDetector ? tempDetector.name : null)
         {
 		case "Blink":
 		CenterWorldController.GetComponent<NLOController>().maxNLO=1;
@@ -32,9 +32,9 @@ public class SelectDetectorController : MonoBehaviour {
     
     public void selectDetectorCircle()
     {
-        // The next detector in the list takes over; after the last comes the first.
+        // The next detector in the list takes over; after the last, or with none on, comes the first.
         int next=(System.Array.IndexOf(DetectorsList,tempDetector)+1)%DetectorsList.Length;
-        tempDetector.SetActive(false);
+        if(tempDetector) tempDetector.SetActive(false);
         DetectorsList[next].SetActive(true);
         Start();
     }

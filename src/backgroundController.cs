@@ -12,4 +12,9 @@ public class backgroundController : MonoBehaviour {
 		mCamera.Play();
         backtextureios.SetActive(false);
 	}
+
+	// The phone's camera is let go with the scene.
+	void OnDestroy () {
+		mCamera.Stop();
+	}
 }

@@ -216,7 +216,11 @@ public static class Host
             {
                 Activation(gameObject, () => gameObject.destroyed = true);
                 gameObject.transform.parentT?.children.Remove(gameObject.transform);
-                foreach (var part in Tree(gameObject)) { part.destroyed = true; objects.Remove(part); }
+                foreach (var part in Tree(gameObject))
+                {
+                    foreach (var script in part.components.OfType<MonoBehaviour>()) if (script.awoken) script.Send("OnDestroy");
+                    part.destroyed = true; objects.Remove(part);
+                }
             }
         destroys.Clear();
         Input.wasHeld = Input.held;

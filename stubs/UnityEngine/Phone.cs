@@ -138,6 +138,7 @@ public class WebCamTexture : Texture
 {
     public bool isPlaying { get; private set; }
     public void Play() => isPlaying = true;
+    public void Stop() => isPlaying = false;
 }
 
 public class AudioSource : Behaviour
