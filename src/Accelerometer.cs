@@ -15,9 +15,8 @@ public class Accelerometer : MonoBehaviour {
         float accelerometerAngle = Mathf.Atan2(Input.acceleration.z, Input.acceleration.y);
         float hypotenuse = Mathf.Sqrt(Mathf.Pow(Input.acceleration.y, 2) + Mathf.Pow(Input.acceleration.z, 2));
         float phoneVerticalAngle = Mathf.Atan2(Input.acceleration.x,hypotenuse);
-        // 57.2957795 converts radians to degrees (180 / pi).
-        float xRotation = accelerometerAngle * 57.2957795f + 90;
-        float zRotation = -phoneVerticalAngle * 57.2957795f;
+        float xRotation = accelerometerAngle * Mathf.Rad2Deg + 90;
+        float zRotation = -phoneVerticalAngle * Mathf.Rad2Deg;
         // Subtracting the true heading folds the compass into the Z angle so the object turns with
         // the player.
         transform.eulerAngles = new Vector3 (xRotation, 0, zRotation-Input.compass.trueHeading);
