@@ -8,7 +8,7 @@ public class NLOTrigger : MonoBehaviour {
 	
 	void Update () {
         // More than 3 units from the world origin, the object removes itself.
-        float distance=Vector3.Distance(this.transform.position,new Vector3(0,0,0));
+        float distance=Vector3.Distance(this.transform.position,Vector3.zero);
         if(distance>3f)
         {
             StopAllCoroutines();
