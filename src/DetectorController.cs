@@ -61,6 +61,6 @@ public class DetectorController : MonoBehaviour {
     {
         // Integer division floors positive angles to the step below.
         int work=Mathf.RoundToInt(notsnap)/step;
-        return (float)(work*step);
+        return work*step;
     }
 }

@@ -17,7 +17,7 @@ public class NLOController : MonoBehaviour {
            // Spawns at most one object per frame until plato holds maxNLO children.
            if(plato.transform.childCount<maxNLO)
             {
-                GameObject respawnNLO = (GameObject) Object.Instantiate(PrefNLO , Vector3.zero,this.transform.rotation);
+                GameObject respawnNLO = Object.Instantiate(PrefNLO , Vector3.zero,this.transform.rotation);
                 // Kept hidden until viewNLO shows it 5 seconds later.
                 respawnNLO.SetActive(false);
                 respawnNLO.transform.parent=plato.transform;

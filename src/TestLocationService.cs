@@ -127,7 +127,7 @@ public class TestLocationService : MonoBehaviour
 		float x = Mathf.Cos(lat*Mathf.Deg2Rad)*Mathf.Sin(targetLat*Mathf.Deg2Rad) -
 			Mathf.Sin(lat*Mathf.Deg2Rad)*Mathf.Cos(targetLat*Mathf.Deg2Rad)*Mathf.Cos(dLon*Mathf.Deg2Rad);
 		// Adding 360 then mod 360 keeps the bearing in 0 to 360.
-		float bearing = (float)((Mathf.Atan2(y,x)*Mathf.Rad2Deg + 360) % 360) ;		
+		float bearing = (Mathf.Atan2(y,x)*Mathf.Rad2Deg + 360) % 360 ;		
 		
 		lastLatitude = x;
 		lastLongitude = y;
