@@ -123,7 +123,7 @@ IEnumerator Start () {
         if (!ecranVeres)
             yield break;
 
-        Vector3 rot_ecran=ecranVeres.transform.localPosition;
+        Vector3 pos_ecran=ecranVeres.transform.localPosition;
         float t = 0.0f;
         
         while (t < 1.0f)
@@ -133,10 +133,10 @@ IEnumerator Start () {
             yield return null;
             t += Time.deltaTime / aTime;
         }
-        rot_ecran.x=0f;
-        rot_ecran.y=aValue;
-        rot_ecran.z=0f;
-        ecranVeres.transform.localPosition=rot_ecran;
+        pos_ecran.x=0f;
+        pos_ecran.y=aValue;
+        pos_ecran.z=0f;
+        ecranVeres.transform.localPosition=pos_ecran;
 			openactive();
         yield return null;
 	}
