@@ -3,20 +3,20 @@ using UnityEngine;
 public class SelectDetectorController : MonoBehaviour {
     public GameObject[] DetectorsList;
     public GameObject CenterWorldController;
-    GameObject tempDetector;
+    GameObject activeDetector;
 	void Start () {
-        // The last active detector in the list wins; with none active tempDetector stays null.
+        // The last active detector in the list wins; with none active activeDetector stays null.
         foreach(GameObject detectorItem in DetectorsList)
         {
             if(detectorItem.activeSelf)
             {
-                tempDetector=detectorItem;
+                activeDetector=detectorItem;
             }
         }
         
 
         // Sets how many objects NLOController keeps alive; other names keep its default.
-        switch(tempDetector ? tempDetector.name : null)
+        switch(activeDetector ? activeDetector.name : null)
         {
 		case "Blink":
 		CenterWorldController.GetComponent<NLOController>().maxNLO=1;
@@ -33,8 +33,8 @@ public class SelectDetectorController : MonoBehaviour {
     public void selectDetectorCircle()
     {
         // The next detector in the list takes over; after the last, or with none on, comes the first.
-        int next=(System.Array.IndexOf(DetectorsList,tempDetector)+1)%DetectorsList.Length;
-        if(tempDetector) tempDetector.SetActive(false);
+        int next=(System.Array.IndexOf(DetectorsList,activeDetector)+1)%DetectorsList.Length;
+        if(activeDetector) activeDetector.SetActive(false);
         DetectorsList[next].SetActive(true);
         Start();
     }
