@@ -23,7 +23,7 @@ public class TestLocationService : MonoBehaviour
 	public float dLon;
 	
 	public Vector3 testvector;
- Vector3  curentposition=Vector3.zero;
+ Vector3  currentposition=Vector3.zero;
     public float smoothTime = 0.3F;
     private Vector3 velocity = Vector3.zero;
     void Awake()
@@ -69,8 +69,8 @@ public class TestLocationService : MonoBehaviour
         else
         {
         	// Only X and Z of the result are kept; Y stays at its current value.
-        	Vector3 test = RetrieveGPSData();
-            curentposition = new Vector3(test.x,curentposition.y,test.z);
+        	Vector3 gpsData = RetrieveGPSData();
+            currentposition = new Vector3(gpsData.x,currentposition.y,gpsData.z);
         }
 		// Двигаемся дальше
 		connection_active=true;
@@ -90,7 +90,7 @@ public class TestLocationService : MonoBehaviour
 		if (connection_active) 
 		{
 			// Latitude goes to X and longitude to Z, each scaled by 5000.
-			position_ = new Vector3(Input.location.lastData.latitude*5000f,curentposition.y,Input.location.lastData.longitude*5000f);
+			position_ = new Vector3(Input.location.lastData.latitude*5000f,currentposition.y,Input.location.lastData.longitude*5000f);
 		}
         // Compass heading plus the testvector.y offset sets this object's yaw.
         transform.eulerAngles = new Vector3(this.transform.eulerAngles.x, -Input.compass.trueHeading+testvector.y, this.transform.eulerAngles.z);
